@@ -1,0 +1,54 @@
+using TMPro;
+using UnityEngine;
+
+public class AdvancedSelectorExample : Selector
+{
+    [SerializeField] Selectable selectedProduct;
+
+    Camera mainCamera;
+
+    void Start()
+    {
+        mainCamera = Camera.main;
+    }
+
+    internal override bool SelectDeselect(Selectable data)
+    {
+        // Clicking the selected product again toggles the selection off.
+        bool selectionActive = data != selectedProduct;
+        selectedProduct = selectionActive ? data : null;
+        // Clears the hover highlight, since the camera moves instead of marking the item.
+        if (data != null)
+            data.UpdateSelection(false);
+
+        // Throws unless the clicked item is an AdvancedSelectableExample.
+        AdvancedSelectableExample advancedSelectableExample = (AdvancedSelectableExample)data;
+
+        MoveCameraToPosition(advancedSelectableExample.cameraPosition, selectionActive);
+
+        return selectionActive;
+    }
+
+    /// <summary>
+    /// Any active selection blocks hover highlighting on every item.
+    /// </summary>
+    internal override bool SelectionActive(Selectable selectable)
+    {
+        return selectedProduct != null;
+    }
+
+    Vector3 prevPos;
+    Quaternion prevRot;
+    internal void MoveCameraToPosition(Transform target, bool shouldZoom)
+    {
+        // The pose is saved only when zooming in, so zooming out returns to the view from before
+        // the close-up.
+        if (shouldZoom)
+        {
+            prevPos = mainCamera.transform.position;
+            prevRot = mainCamera.transform.rotation;
+        }
+        mainCamera.transform.position = shouldZoom ? target.position : prevPos;
+        mainCamera.transform.rotation = shouldZoom ? target.rotation : prevRot;
+    }
+}
