@@ -41,6 +41,11 @@ public class CamPos
     public float Limit_far;
 
     /// <summary>
+    /// Whether the inspector shows this position's limits and defaults.
+    /// </summary>
+    public bool FoldOut;
+
+    /// <summary>
     /// Always targets MainTargetPos, with no transform target, and enables ChaseRotate. Set those
     /// fields afterwards to track a Transform.
     /// </summary>
