@@ -744,6 +744,7 @@ namespace UnityEngine
         }
     }
 
+    [Serializable]
     public struct Keyframe
     {
         public float time;
@@ -921,7 +922,7 @@ namespace UnityEngine
         static float Degrees(double radians)
         {
             float d = (float)(radians * 180.0 / Math.PI) % 360f;
-            d = d < 0f ? d + 360f : d;
+            d = d < 0f ? d + 360f : d + 0f;
             return d >= 359.9995f ? 0f : d;
         }
 
