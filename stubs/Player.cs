@@ -58,7 +58,7 @@ namespace UnityStandIn
 
         public static void Run(params string[] lines) { Run(new StringReader(string.Join("\n", lines))); }
 
-        public static void Frames(int count)
+        static void Frames(int count)
         {
             for (int i = 0; i < count && !Engine.quitRequested; i++)
             {
