@@ -255,7 +255,7 @@ public class CameraController : MonoBehaviour
         freeLook.m_LookAt = tgo.transform;
         freeLook.m_Follow = tgo.transform;
 
-        // set the camera rig parameters, calculated from targetDistance and percent unless the view uses manual rigs
+        // set the camera rig parameters
         view.CalculateRigs(view.percent);
         freeLook.m_Orbits[0].m_Height = view.topRig.height;
         // Orbits 0, 1 and 2 are the top, middle and bottom rigs.
