@@ -155,10 +155,8 @@ namespace UnityEditor
 {
     public enum MessageType
     {
-        None,
         Info,
-        Warning,
-        Error
+        Warning
     }
 
     [AttributeUsage(AttributeTargets.Class)]

@@ -54,7 +54,7 @@ namespace UnityEngine.Localization
             owner?.RefreshString();
         }
 
-        public string GetLocalizedString()
+        internal string GetLocalizedString()
         {
             return new StringTable(TableReference, LocalizationSettings.SelectedLocale).GetEntry(TableEntryReference)?.LocalizedValue;
         }
