@@ -222,14 +222,14 @@ public class CamRigEditor : Editor
                         if (camera.SavedPositions[i] != null)
                         {
 
-                            // The list shrinks while the loop is still running, so the rows after
-                            // i shift up by one for the rest of this draw; the null check above
-                            // only guards a null entry, not the index.
                             camera.SavedPositions.RemoveAt(i);
                             //set the scene to dirty and save the scene - so you don't hav to do it yourself
                             EditorUtility.SetDirty(camera);
                             EditorSceneManager.MarkSceneDirty(EditorSceneManager.GetActiveScene());
                             EditorSceneManager.SaveOpenScenes();
+                            // The list has shrunk, so this row ends here and the list is drawn again next pass.
+                            EditorGUILayout.EndHorizontal();
+                            break;
                         }
                         else
                         {

@@ -251,6 +251,8 @@ public class RigTests
         Assert.StartsWith("error:", Play.Run("gui Move Up#3", "inspect CamRig"));
         Play.Run("gui Remove#2", "inspect CamRig");
         Assert.Equal(new[] { "Side", "Front" }, Rig.SavedPositions.Select(p => p.name));
+        Assert.DoesNotContain("Exception", Play.Run("gui Remove#2", "inspect CamRig"));
+        Assert.Equal(new[] { "Side" }, Rig.SavedPositions.Select(p => p.name));
     }
 
     [Fact]
