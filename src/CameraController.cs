@@ -333,9 +333,7 @@ public class CameraController : MonoBehaviour
     /// <returns>Whether the index was within the list of views.</returns>
     public bool ChangeCameraView(int index)
     {
-        // A negative index fails this check and throws in the list indexer instead of returning
-        // false.
-        if (index < cameraViews.Count)
+        if (index >= 0 && index < cameraViews.Count)
         {
             ChangeCamera(cameraViews[index]);
             return true;

@@ -44,9 +44,9 @@ public class ViewsTests
         Assert.Equal("Side", Live);
         Assert.Contains("ChangeCameraView -> True", output);
         Assert.Contains("ChangeCameraView -> False", output);
-        output = Play.Run("call CameraController CameraController.ChangeCameraView 0", "call CameraController CameraController.ChangeCameraView 2");
+        output = Play.Run("call CameraController CameraController.ChangeCameraView 0", "call CameraController CameraController.ChangeCameraView 2", "call CameraController CameraController.ChangeCameraView -1");
         Assert.Equal("Front", Live);
-        Assert.Contains("ChangeCameraView -> False", output);
+        Assert.Equal(2, output.Split("ChangeCameraView -> False").Length - 1);
     }
 
     [Fact]
