@@ -179,6 +179,7 @@ public static class Scenes
         infoEvent.OnUpdateString.AddListener(text => infoText.text = text);
         Toggle english = Add<Toggle>(Make("English", canvas, typeof(RectTransform)));
         Toggle german = Add<Toggle>(Make("German", canvas, typeof(RectTransform)));
+        english.group = german.group = Add<ToggleGroup>(canvas);
 
         Add<SelectorExample>(selector, ("displayText", title), ("infoText", infoEvent), ("defaultLocaleID", "choose"));
         LocalizationHandler handler = Add<LocalizationHandler>(localization, ("_table", new LocalizedStringTable("Showroom")), ("languageToggles", new[] { english, german }));

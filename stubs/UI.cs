@@ -68,7 +68,26 @@ namespace UnityEngine.UI
         public class ToggleEvent : UnityEvent<bool> { }
 
         bool value;
+        ToggleGroup toggleGroup;
         public ToggleEvent onValueChanged = new ToggleEvent();
+
+        /// <summary>Turning this toggle on turns the group's other toggles off.</summary>
+        public ToggleGroup group
+        {
+            get { return toggleGroup; }
+            set
+            {
+                if (toggleGroup != null)
+                {
+                    toggleGroup.toggles.Remove(this);
+                }
+                toggleGroup = value;
+                if (value != null)
+                {
+                    value.toggles.Add(this);
+                }
+            }
+        }
 
         public bool isOn
         {
@@ -78,6 +97,10 @@ namespace UnityEngine.UI
                 if (this.value != value)
                 {
                     this.value = value;
+                    if (value && toggleGroup != null)
+                    {
+                        toggleGroup.toggles.Where(t => t != this).ToList().ForEach(t => t.isOn = false);
+                    }
                     onValueChanged.Invoke(value);
                 }
             }
@@ -85,11 +108,18 @@ namespace UnityEngine.UI
 
         public void OnPointerClick(PointerEventData eventData)
         {
-            if (eventData.button == PointerEventData.InputButton.Left)
+            // In a group that doesn't allow switching off, a click leaves the toggle that is on as it is.
+            if (eventData.button == PointerEventData.InputButton.Left && (!isOn || toggleGroup == null || toggleGroup.allowSwitchOff))
             {
                 isOn = !isOn;
             }
         }
+    }
+
+    public class ToggleGroup : MonoBehaviour
+    {
+        public bool allowSwitchOff;
+        internal readonly List<Toggle> toggles = new List<Toggle>();
     }
 }
 

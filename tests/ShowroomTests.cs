@@ -113,8 +113,11 @@ public class ShowroomTests
         Play.Run(Click("Canvas/English"));
         Assert.Equal("Choose a product", Text("Canvas/Info"));
         Assert.Equal(0, LocalizationHandler.selectedLocale);
-        Play.Run(Click("Canvas/German").Concat(Click("Canvas/German")).ToArray());
+        Assert.False(Play.Get<Toggle>("Canvas/German").isOn);
+        Play.Run(Click("Canvas/German"));
         Assert.Equal("Wähle ein Produkt", Text("Canvas/Info"));
+        Assert.False(Play.Get<Toggle>("Canvas/English").isOn);
+        Assert.True(Play.Get<Toggle>("Canvas/German").isOn);
     }
 
     [Fact]
