@@ -68,26 +68,9 @@ namespace UnityEngine.UI
         public class ToggleEvent : UnityEvent<bool> { }
 
         bool value;
-        ToggleGroup toggleGroup;
         public ToggleEvent onValueChanged = new ToggleEvent();
-
         /// <summary>Turning this toggle on turns the group's other toggles off.</summary>
-        public ToggleGroup group
-        {
-            get { return toggleGroup; }
-            set
-            {
-                if (toggleGroup != null)
-                {
-                    toggleGroup.toggles.Remove(this);
-                }
-                toggleGroup = value;
-                if (value != null)
-                {
-                    value.toggles.Add(this);
-                }
-            }
-        }
+        public ToggleGroup group;
 
         public bool isOn
         {
@@ -97,9 +80,9 @@ namespace UnityEngine.UI
                 if (this.value != value)
                 {
                     this.value = value;
-                    if (value && toggleGroup != null)
+                    if (value && group != null)
                     {
-                        toggleGroup.toggles.Where(t => t != this).ToList().ForEach(t => t.isOn = false);
+                        Engine.Live().OfType<Toggle>().Where(t => t != this && t.group == group).ToList().ForEach(t => t.isOn = false);
                     }
                     onValueChanged.Invoke(value);
                 }
@@ -109,7 +92,7 @@ namespace UnityEngine.UI
         public void OnPointerClick(PointerEventData eventData)
         {
             // In a group that doesn't allow switching off, a click leaves the toggle that is on as it is.
-            if (eventData.button == PointerEventData.InputButton.Left && (!isOn || toggleGroup == null || toggleGroup.allowSwitchOff))
+            if (eventData.button == PointerEventData.InputButton.Left && (!isOn || group == null || group.allowSwitchOff))
             {
                 isOn = !isOn;
             }
@@ -119,7 +102,6 @@ namespace UnityEngine.UI
     public class ToggleGroup : MonoBehaviour
     {
         public bool allowSwitchOff;
-        internal readonly List<Toggle> toggles = new List<Toggle>();
     }
 }
 

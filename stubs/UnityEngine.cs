@@ -70,7 +70,6 @@ namespace UnityEngine
         }
 
         public Transform transform { get { return (Transform)components[0]; } }
-        public bool activeSelf { get { return active; } }
         public bool activeInHierarchy { get { return active && (transform.parentT == null || transform.parentT.gameObject.activeInHierarchy); } }
 
         public void SetActive(bool value)
