@@ -39,15 +39,17 @@ public class AdvancedSelectorExample : Selector
 
     Vector3 prevPos;
     Quaternion prevRot;
+    bool zoomedIn;
     internal void MoveCameraToPosition(Transform target, bool shouldZoom)
     {
-        // The pose is saved only when zooming in, so zooming out returns to the view from before
-        // the close-up.
-        if (shouldZoom)
+        // The pose is saved only when zooming in from the overview, so zooming out returns to the
+        // view from before the first close-up, even after moving from one close-up to another.
+        if (shouldZoom && !zoomedIn)
         {
             prevPos = mainCamera.transform.position;
             prevRot = mainCamera.transform.rotation;
         }
+        zoomedIn = shouldZoom;
         mainCamera.transform.position = shouldZoom ? target.position : prevPos;
         mainCamera.transform.rotation = shouldZoom ? target.rotation : prevRot;
     }

@@ -102,6 +102,10 @@ public class ShowroomTests
         Play.Run(Click("Speaker"));
         Assert.Equal(new Vector3(0f, 1f, -5f), camera.position);
         Assert.Equal(Vector3.zero, camera.eulerAngles);
+
+        // From one close-up straight to another, and back out to the view before the first.
+        Play.Run(Click("Speaker").Concat(Click("Radio")).Concat(Click("Radio")).ToArray());
+        Assert.Equal(new Vector3(0f, 1f, -5f), camera.position);
     }
 
     [Fact]
