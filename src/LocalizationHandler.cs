@@ -55,8 +55,8 @@ public class LocalizationHandler : MonoBehaviour
 
     public string GetLocaleByID(string id)
     {
-        // Blocks on the async table load by reading Result.
-        return _table.GetTableAsync().Result.GetEntry(id).LocalizedValue;
+        // Blocks until the async table load is done; Result alone is null while it still runs.
+        return _table.GetTableAsync().WaitForCompletion().GetEntry(id).LocalizedValue;
     }
 
     public static void SetStringReference(LocalizeStringEvent stringEvent, string reference)

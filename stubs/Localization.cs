@@ -18,12 +18,27 @@ namespace UnityEngine.Localization
         public static Locale CreateLocale(string code) { return new Locale { code = code, name = code }; }
     }
 
-    /// <summary>An operation handle: done at once, and yieldable in a coroutine.</summary>
+    /// <summary>An operation handle, yieldable in a coroutine. A table's first load is done a frame after it is
+    /// asked for, or at once on WaitForCompletion; until then Result is null.</summary>
     public class AsyncOperationHandle<T> : IEnumerator
     {
-        public T Result { get; internal set; }
+        internal T result;
+        internal string load;
+
+        bool IsDone { get { return load == null || Engine.frameCount >= LocalizationSettings.readyFrame[load]; } }
+        public T Result { get { return IsDone ? result : default; } }
+
+        public T WaitForCompletion()
+        {
+            if (!IsDone)
+            {
+                LocalizationSettings.readyFrame[load] = Engine.frameCount;
+            }
+            return result;
+        }
+
         public object Current { get { return null; } }
-        public bool MoveNext() { return false; }
+        public bool MoveNext() { return !IsDone; }
         public void Reset() { }
     }
 
@@ -36,7 +51,13 @@ namespace UnityEngine.Localization
 
         public AsyncOperationHandle<StringTable> GetTableAsync()
         {
-            return new AsyncOperationHandle<StringTable> { Result = new StringTable(TableReference, LocalizationSettings.SelectedLocale) };
+            Locale locale = LocalizationSettings.SelectedLocale;
+            string load = TableReference + "/" + locale?.code;
+            if (!LocalizationSettings.readyFrame.ContainsKey(load))
+            {
+                LocalizationSettings.readyFrame[load] = Engine.frameCount + 1;
+            }
+            return new AsyncOperationHandle<StringTable> { result = new StringTable(TableReference, locale), load = load };
         }
     }
 
@@ -96,6 +117,8 @@ namespace UnityEngine.Localization.Settings
     public static class LocalizationSettings
     {
         internal static readonly Dictionary<(string table, string locale, string key), string> entries = new Dictionary<(string, string, string), string>();
+        /// <summary>The frame from which each table ("table/locale") asked for is loaded.</summary>
+        internal static readonly Dictionary<string, int> readyFrame = new Dictionary<string, int>();
         static Locale selected;
 
         public static AvailableLocales AvailableLocales { get; private set; } = new AvailableLocales();
@@ -129,6 +152,7 @@ namespace UnityEngine.Localization.Settings
         {
             AvailableLocales = new AvailableLocales();
             entries.Clear();
+            readyFrame.Clear();
             selected = null;
         }
     }
