@@ -382,7 +382,7 @@ public class MAD_CamRig : MonoBehaviour
         {
             foreach (Touch t in Touch.activeTouches)
             {
-                if (EventSystem.current.IsPointerOverGameObject(t.touchId))
+                if (!LockedByTouch && EventSystem.current.IsPointerOverGameObject(t.touchId))
                 {
                     UIClick();
                     LockedByTouch = true;
@@ -392,7 +392,7 @@ public class MAD_CamRig : MonoBehaviour
         }
         else if(Mouse.current != null)
         {
-            if (Mouse.current.leftButton.isPressed)
+            if (Mouse.current.leftButton.isPressed && !LockedByMouse)
             {
                 if (EventSystem.current.IsPointerOverGameObject())
                 {
@@ -539,13 +539,14 @@ public class MAD_CamRig : MonoBehaviour
             float oldTouchDistance = (firstPointOldPos - secondPointOldPos).magnitude;
             float touchDistance = (secondPoint.screenPosition - firstPoint.screenPosition).magnitude;
 
-            // Find the difference in the distances between each frame.
-            float pinchAmount = (oldTouchDistance - touchDistance);
+            // Find the difference in the distances between each frame, as a share of the screen height.
+            float pinchAmount = (oldTouchDistance - touchDistance) / Screen.height;
             if (PinchInverted)
             {
                 pinchAmount *= -1f;
             }
             pinchAmount *= PinchMultiplier;
+            if (InputLocked) { pinchAmount = 0f; }
 
             DistanceLerpTarget = Mathf.Clamp01(DistanceLerpTarget + pinchAmount);
 
@@ -762,7 +763,7 @@ public class MAD_CamRig : MonoBehaviour
     /// <returns></returns>
     public void LoadPosition()
     {
-        string PosName = EventSystem.current.currentSelectedGameObject.GetComponentInChildren<UnityEngine.UI.Text>().text;
+        string PosName = EventSystem.current.currentSelectedGameObject.GetComponentInChildren<UnityEngine.UI.Text>()?.text;
 
         if (PosName != null)
         {

@@ -64,11 +64,12 @@ public class RigTests
         Near(50f, Rig.LeftRightTargetAngle);
 
         Play.Run("touch 0 500 500", "touch 1 700 500", "frames 1", "touch 0 300 500", "touch 1 900 500", "frames 1");
+        // Spreading 200 px to 600 px of the screen's 1080 zooms in by 400 / 1080 * PinchMultiplier 0.5.
         Assert.True(Rig.PinchLocksRotation);
-        Assert.Equal(0f, Rig.DistanceLerpTarget);
+        Near(0.315f, Rig.DistanceLerpTarget);
         Near(50f, Rig.LeftRightTargetAngle);
         Play.Run("touch 0 500 500", "touch 1 520 500", "frames 1");
-        Assert.Equal(1f, Rig.DistanceLerpTarget);
+        Near(0.583f, Rig.DistanceLerpTarget);
         Play.Run("touch 1 up", "frames 1");
         Assert.False(Rig.PinchLocksRotation);
     }
@@ -99,6 +100,7 @@ public class RigTests
             Assert.Equal("Car", Rig.NowTarget.name);
             Assert.Contains("Arriving at: Front (0)", Play.Run(Click("Canvas/FrontButton").Concat(new[] { "frames 240" }).ToArray()));
             Assert.Contains("No Position found. Buttontext: Nowhere", Play.Run(Click("Canvas/NowhereButton")));
+            Assert.Contains("Found no Button Text as a child of Car", Play.Run(Click("Car").Concat(new[] { "call CamRig MAD_CamRig.LoadPosition" }).ToArray()));
             output = Play.Run("call CamRig MAD_CamRig.LoadPosition Side", "frames 2", "call CamRig MAD_CamRig.LoadPosition 9");
             Assert.Contains("Invalid Cam Position Index.", output);
             Assert.Contains("Starting Flight to Front (0)", output);
