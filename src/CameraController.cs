@@ -370,11 +370,23 @@ public class CameraController : MonoBehaviour
         }
     }
 
+    private void OnEnable()
+    {
+        if (autorotate)
+        {
+            // Awake has subscribed already, so the old subscription is removed first; after an
+            // OnDisable this subscribes again.
+            InputSystem.onEvent -= OnUserActivity;
+            InputSystem.onEvent += OnUserActivity;
+        }
+    }
+
     private void OnDisable()
     {
         if (autorotate)
         {
-            // Unsubscribes only when autorotate was set, matching the subscribe in Awake.
+            // Unsubscribes only when autorotate was set, matching the subscribes in Awake and
+            // OnEnable.
             InputSystem.onEvent -= OnUserActivity;
         }
 
