@@ -19,6 +19,8 @@ public class RotateObject : MonoBehaviour
     {
         if (!isRotating)
         {
+            // A ramp-down still running after StopRotation ends here, so only one coroutine turns.
+            StopAllCoroutines();
             StartCoroutine(Rotate());
         }
     }

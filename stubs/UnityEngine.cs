@@ -179,6 +179,8 @@ namespace UnityEngine
             }
         }
 
+        public void StopAllCoroutines() { Engine.routines.Where(r => r.owner == this).ToList().ForEach(StopCoroutine); }
+
         public void Invoke(string methodName, float time) { Engine.invokes.Add((this, methodName, Engine.time + time)); }
     }
 
